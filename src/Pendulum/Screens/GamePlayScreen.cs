@@ -3,7 +3,6 @@ using System.Linq;
 using NORDETRO.Screens;
 using NORDETRO.Utils;
 using DG.Tweening;
-using Pendulum.ObjectPools;
 using Pendulum.Objects;
 using Pendulum.Utils;
 using SA.Common.Pattern;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Facebook.Unity;
 
 namespace Pendulum.Utils

@@ -81,6 +81,9 @@ namespace Pendulum.Example
             foreach (string clip in new[] { "paddleHit", "comboSound", "spikeHit", "collectRewardedCrystal" })
                 soundManager.soundEffects.Add(AudioClip.Create(clip, 44100, 1, 44100, false));
 
+            GameObject mainCamera = new GameObject("mainCamera") { tag = "MainCamera" };
+            mainCamera.AddComponent<Camera>().orthographicSize = Screen.height / 2f / 100f;
+
             GameObject screenshotCamera = new GameObject("screenshotCamera");
             screenshotCamera.AddComponent<Camera>();
             screenshotCamera.AddComponent<ScreenShotCamera>();

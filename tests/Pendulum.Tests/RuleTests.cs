@@ -208,5 +208,16 @@ namespace Pendulum.Tests
 
             Assert.Equal(x + Math.Sign(x) * .45f, paddle.transform.localPosition.x, 3);
         }
+
+        /// <summary>The only test that calls ScreenToWorldSizeUtil: its values stay cached for the process.</summary>
+        [Fact]
+        public void ScreenSizeInWorldUnitsComesFromTheMainCamera()
+        {
+            Boot();
+            float height = Camera.main.orthographicSize * 2f;
+
+            Assert.Equal(height, ScreenToWorldSizeUtil.GetHeight());
+            Assert.Equal(height * Screen.width / Screen.height, ScreenToWorldSizeUtil.GetWidth(), 4);
+        }
     }
 }

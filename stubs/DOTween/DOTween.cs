@@ -152,17 +152,19 @@ namespace DG.Tweening
             return Add(tween);
         }
 
+        static float Lerp(float a, float b, float t) => a + (b - a) * t;
+
         public static Tween To(DOSetter<float> setter, float startValue, float endValue, float duration) =>
-            Create(() => startValue, setter, endValue, duration, (a, b, t) => a + (b - a) * t);
+            Create(() => startValue, setter, endValue, duration, Lerp);
 
         public static Tween To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
-            Create(getter, setter, endValue, duration, (a, b, t) => a + (b - a) * t);
+            Create(getter, setter, endValue, duration, Lerp);
 
         public static Tween To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration) =>
-            Create(getter, setter, endValue, duration, (a, b, t) => (int)Math.Round(a + (b - a) * t));
+            Create(getter, setter, endValue, duration, (a, b, t) => (int)Math.Round(Lerp(a, b, t)));
 
         public static Tween To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration) =>
-            Create(getter, setter, endValue, duration, (a, b, t) => new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t));
+            Create(getter, setter, endValue, duration, (a, b, t) => new Color(Lerp(a.r, b.r, t), Lerp(a.g, b.g, t), Lerp(a.b, b.b, t), Lerp(a.a, b.a, t)));
 
         static Tween[] Matching(object targetOrId) => tweens.Where(t => t.Matches(targetOrId)).ToArray();
 

@@ -87,7 +87,7 @@ namespace DG.Tweening
             Kill();
         }
 
-        internal void Kill()
+        public void Kill()
         {
             if (!alive) return;
             alive = false;

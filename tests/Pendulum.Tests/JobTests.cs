@@ -21,6 +21,14 @@ namespace Pendulum.Tests
             Assert.True(Find("homePlayButton").activeInHierarchy);
             Assert.True(Find("homeSkinButton").activeInHierarchy);
             Assert.Contains("[music] gameMusic plays", output.ToString());
+
+            SoundManager sound = SoundManager.GetInstance();
+            sound.StopMusic();
+            Player.Wait(.5f);
+            sound.StartMusic(sound.gameMusic);
+            Player.Wait(1f);
+            Assert.True(sound.GetComponents<AudioSource>()[1].isPlaying);
+            Assert.Equal(1f, sound.GetMusicPitch());
         }
 
         [Fact]

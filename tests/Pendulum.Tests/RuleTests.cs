@@ -1,4 +1,5 @@
 using System;
+using DG.Tweening;
 using NORDETRO.Utils;
 using Pendulum.Screens;
 using Pendulum.Utils;
@@ -74,6 +75,41 @@ namespace Pendulum.Tests
             Player.Wait(.3f);
             Assert.True(panel.activeSelf);
             Assert.Equal(1f, canvas.GetAlpha());
+        }
+
+        [Fact]
+        public void RotateLoopSwingsToEachSideInTurn()
+        {
+            GameObject button = new GameObject("button");
+
+            TweenManager.RotateLoop(button, 2f, 0f, 3, 10f);
+            Player.Wait(4.05f);
+
+            Assert.Equal(5f, button.transform.localEulerAngles.z, 0);
+        }
+
+        [Fact]
+        public void KilledLoopsStopAndPutTheObjectBack()
+        {
+            GameObject button = new GameObject("button");
+
+            Tween bobbing = TweenManager.MoveYLoop(button, 1f, 0f, 20f);
+            Player.Wait(.8f);
+            bobbing.Kill();
+            Player.Wait(.5f);
+            Assert.Equal(0f, button.transform.localPosition.y);
+
+            TweenManager.RotateLoop(button, 2f, 0f, 1, 10f);
+            Player.Wait(1.5f);
+            TweenManager.KillTweensOf(button);
+            Player.Wait(2f);
+            Assert.Equal(0f, button.transform.localEulerAngles.z);
+
+            TweenManager.ScaleIn(button, .5f, 1f);
+            Player.Wait(.5f);
+            TweenManager.KillTweensOf(button);
+            Player.Wait(1f);
+            Assert.Equal(Vector3.one, button.transform.localScale);
         }
 
         [Fact]
@@ -176,6 +212,18 @@ namespace Pendulum.Tests
             Player.Wait(1f);
 
             Assert.True(Current(ScreenType.GamePlayScreen));
+        }
+
+        [Fact]
+        public void ChangingToTheCurrentScreenKeepsItEnabled()
+        {
+            Boot();
+
+            gameManager.ChangeScreen(ScreenType.HomeScreen);
+            Player.Wait(1f);
+
+            Assert.True(Current(ScreenType.HomeScreen));
+            Assert.True(root.GetComponent<HomeScreen>().enabled);
         }
 
         [Fact]

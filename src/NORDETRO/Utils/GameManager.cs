@@ -88,7 +88,8 @@ namespace NORDETRO.Utils
             {
                 if (currentScreen != null)
                 {
-                    currentScreen.enabled = false;
+                    // Changing to the current screen keeps it enabled.
+                    if (currentScreen != nextScreen) currentScreen.enabled = false;
                     nextScreen.Show(currentScreen.GetScreenType());
                 }
                 else

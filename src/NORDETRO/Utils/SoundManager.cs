@@ -152,6 +152,9 @@ namespace NORDETRO.Utils
 
         public void StartMusic(AudioClip musicClip = null, bool fadeIn = true)
         {
+            // A fade-out still running ends now, so it cannot stop the music started here.
+            DOTween.Kill("musicFadeOut");
+
             // The same clip already playing is left alone. The same clip stopped is restarted.
             if (musicClip != musicSource.clip)
             {
@@ -181,7 +184,7 @@ namespace NORDETRO.Utils
             if (fadeOut == true)
             {
                 // fade out music
-                DOTween.To((value) => { musicSource.pitch = value; musicVolume = Mathf.Clamp01(value * 4); }, musicSource.pitch, 0, 1).SetEase(Ease.Linear).OnKill(() =>
+                DOTween.To((value) => { musicSource.pitch = value; musicVolume = Mathf.Clamp01(value * 4); }, musicSource.pitch, 0, 1).SetEase(Ease.Linear).SetId("musicFadeOut").OnKill(() =>
                 {
                     musicSource.Stop();
                     musicVolume = initialMusicVolume;

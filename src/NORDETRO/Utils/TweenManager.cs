@@ -139,10 +139,10 @@ namespace NORDETRO.Utils
             if (disableOnComplete)
                 DeActivateObjectOnComplete(target, duration, delay);
             
-            // The caller always receives this placeholder, not the looping tween. The assignment
-            // inside the delayed call runs only after this method has returned, so the
-            // placeholder's length (duration + delay) is what callers can wait on.
-            var returnTween = EmptyTween(duration + delay); //Calculating tween duration after will not be perfect and precise, we need an empty tween object to return this target
+            // The caller receives this placeholder, as the looping tween is made only after the
+            // delay. It loops as long as the bobbing, and killing it kills every tween given its
+            // id, so the bobbing stops and the start Y is put back.
+            var returnTween = EmptyTween(duration + delay).SetLoops(-1, LoopType.Restart).SetTarget(target); //Calculating tween duration after will not be perfect and precise, we need an empty tween object to return this target
 
             // The start Y is read only after the delay, so any movement during the delay is taken
             // into account. This call is targeted at the object, so KillTweensOf before the delay
@@ -156,17 +156,19 @@ namespace NORDETRO.Utils
                 // between -10 and +10.
                 target.transform.DOLocalMoveY(initialY - loopDistance / 2, duration / 2)
                 .SetTarget(target)
+                .SetId(returnTween)
                 .SetEase(Ease.InOutSine);
 
-                returnTween  = target.transform.DOLocalMoveY(initialY + loopDistance / 2, duration)
+                target.transform.DOLocalMoveY(initialY + loopDistance / 2, duration)
                     .SetEase(Ease.InOutSine)
                     .SetTarget(target)
+                    .SetId(returnTween)
                     .SetLoops(-1, LoopType.Yoyo)
                     .OnKill(() => target.transform.localPosition = new Vector3(target.transform.localPosition.x, initialY, target.transform.localPosition.z))
                     .SetDelay(duration / 2);
-            }, ignoreTimeScale: true).SetTarget(target);
+            }, ignoreTimeScale: true).SetTarget(target).SetId(returnTween);
 
-            return returnTween;
+            return returnTween.OnKill(() => DOTween.Kill(returnTween));
         }
 
         #endregion
@@ -194,18 +196,21 @@ namespace NORDETRO.Utils
             // All swings use LocalAxisAdd, so each one adds to the angle at that moment rather
             // than setting it. Only the last tween sets an absolute Z.
             target.transform.DOLocalRotate(new Vector3 (0,0, -loopAngle / 2), oneLoopDuration / 2, RotateMode.LocalAxisAdd)
+                .SetTarget(target)
                 .SetEase(Ease.OutQuad)
                 .SetDelay(delay);
 
             // Each iteration schedules one swing of +loopAngle and one of -loopAngle. With
-            // oneLoopDuration 2 the starts are at i+1 s and 2i+2 s after the delay.
+            // oneLoopDuration 2 the starts are at 2i+1 s and 2i+2 s after the delay.
             for (var i = 0; i < loopCount; i++)
             {
                 target.transform.DOLocalRotate(new Vector3(0, 0, loopAngle), oneLoopDuration / 2, RotateMode.LocalAxisAdd)
+                    .SetTarget(target)
                     .SetEase(Ease.InOutQuad)
-                    .SetDelay(delay + (i * (oneLoopDuration / 2)) + oneLoopDuration / 2);
+                    .SetDelay(delay + i * oneLoopDuration + oneLoopDuration / 2);
 
                 target.transform.DOLocalRotate(new Vector3(0, 0, -loopAngle), oneLoopDuration / 2, RotateMode.LocalAxisAdd)
+                    .SetTarget(target)
                     .SetEase(Ease.InOutQuad)
                     .SetDelay(delay + i * oneLoopDuration + oneLoopDuration);
             }
@@ -268,7 +273,7 @@ namespace NORDETRO.Utils
 
             // A zero-length tween, delayed so the snap to 1% scale happens when the animation
             // starts rather than now. Z is kept as it is.
-            target.transform.DOScale(new Vector3(initialScale.x * 0.01f, initialScale.y * 0.01f, initialScale.z), 0f).SetDelay(delay); //Tween scale to near zero value instead of zero
+            target.transform.DOScale(new Vector3(initialScale.x * 0.01f, initialScale.y * 0.01f, initialScale.z), 0f).SetTarget(target).SetDelay(delay); //Tween scale to near zero value instead of zero
             
             var tween = target.transform.DOScale(initialScale, duration)
                     .SetTarget(target)

@@ -161,6 +161,7 @@ namespace Pendulum.Screens
 			}
 			else
 			{
+				pendulumBallComponent.GetComponent<SpriteRenderer>().color = lockedSkinColor;
 				pendulumBallComponent.ChangeBallSprite(lockedSkinSprite);
 
 				TweenManager.SlideIn("skinUnlockButton", 0.25f, 0f, 100f);

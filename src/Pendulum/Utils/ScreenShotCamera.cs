@@ -44,7 +44,8 @@ namespace Pendulum.Utils
             GameObjectManager.GetObjectByName("screenShotShareScore").
                 GetComponent<TextMesh>().text = GamePreferenceManager.GetSessionScore().ToString();
 
-            // Cleared so the previous image is not reused; OnPostRender sets the new one.
+            // The previous image is destroyed so it is not reused; OnPostRender sets the new one.
+            Destroy(screenShot);
             screenShot = null;
             screenShotCamera.Render();
         }
@@ -61,6 +62,11 @@ namespace Pendulum.Utils
             // Overwrites the same file on each share.
             File.WriteAllBytes(Application.persistentDataPath + "/screenShot.png", screenShot.EncodeToPNG());
             isScreenShotRendered = true;
+        }
+
+        void OnDestroy()
+        {
+            Destroy(screenShotRenderTexture);
         }
     }
 }

@@ -58,8 +58,8 @@ namespace Pendulum.Screens
             }
 
             // The purchase offer slides in only when the store is ready and the no-ads/all-skins
-            // status is 0.
-            if (GameIAPManager.GetIAPReady() && GameIAPManager.Get_NoAds_AllSkins_Status() == 0)
+            // product is not purchased.
+            if (GameIAPManager.GetIAPReady() && GameIAPManager.Get_NoAds_AllSkins_Status() == GameIAPManager.IAP_STATUS_NOT_PURCHASED)
             {
                 TweenManager.SlideIn("gameOverPurchaseButton", 0.5f, 0.2f, 200f);
             }

@@ -107,7 +107,7 @@ namespace Pendulum.Screens
 				{
 					// Leaving on a locked skin reverts the preview to the saved skin instead of
 					// saving it; owning the all-skins purchase counts every skin as unlocked.
-					if(unlockedPlayerSkins.Contains(currentPlayerSkin) || GameIAPManager.Get_NoAds_AllSkins_Status() == 1)
+					if(unlockedPlayerSkins.Contains(currentPlayerSkin) || GameIAPManager.Get_NoAds_AllSkins_Status() == GameIAPManager.IAP_STATUS_PURCHASED)
 					{
 						PlayerPrefs.SetInt("playerSkin", currentPlayerSkin);
 						PlayerPrefs.Save();
@@ -150,7 +150,7 @@ namespace Pendulum.Screens
 			// Rotation is reset so the preview ball sits upright.
 			pendulumBallComponent.transform.localEulerAngles = Vector3.zero;
 
-			if(unlockedPlayerSkins.Contains(skinIndex) || GameIAPManager.Get_NoAds_AllSkins_Status() == 1)
+			if(unlockedPlayerSkins.Contains(skinIndex) || GameIAPManager.Get_NoAds_AllSkins_Status() == GameIAPManager.IAP_STATUS_PURCHASED)
 			{
 				pendulumBallComponent.GetComponent<SpriteRenderer>().color = Color.white;
 				pendulumBallComponent.ChangeBallSprite(playerSkins[skinIndex]);

@@ -177,10 +177,10 @@ namespace Pendulum.Screens
             // null check covers rounds with nothing exploded.
             if (GameObjectManager.GetObjectByName("explodedFragments") != null)
             {
-                Pendulum.Objects.CustomExplodableFragment[] DestroyedObjects = GameObjectManager.GetObjectByName("explodedFragments").transform.GetComponentsInChildren<Pendulum.Objects.CustomExplodableFragment>();
-                foreach (Pendulum.Objects.CustomExplodableFragment C in DestroyedObjects)
+                Pendulum.Objects.CustomExplodableFragment[] fragments = GameObjectManager.GetObjectByName("explodedFragments").transform.GetComponentsInChildren<Pendulum.Objects.CustomExplodableFragment>();
+                foreach (Pendulum.Objects.CustomExplodableFragment fragment in fragments)
                 {
-                    C.DestroyFragment(duration, 0f);
+                    fragment.DestroyFragment(duration, 0f);
                 }
             }
 

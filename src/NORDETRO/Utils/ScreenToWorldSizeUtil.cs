@@ -15,7 +15,7 @@ namespace NORDETRO.Utils
             screenHeight = Camera.main.orthographicSize * 2f;
             // Example: orthographicSize 5 at 1080x1920 gives a height of 10 and a width of 5.625
             // world units.
-            screenWidth = screenHeight * ((float)Screen.width / (float)Screen.height);
+            screenWidth = screenHeight * ((float)Screen.width / Screen.height);
         }
 
         public static float GetWidth()

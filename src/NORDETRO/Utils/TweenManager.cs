@@ -1,6 +1,5 @@
 using DG.Tweening;
 using UnityEngine;
-using NORDETRO.Utils;
 using UnityEngine.UI;
 
 namespace NORDETRO.Utils
@@ -338,7 +337,7 @@ namespace NORDETRO.Utils
 
             // The instant jump down is delayed along with the rest. The 0.01 s offset on the next
             // tween lets this jump apply before the rise begins.
-            target.transform.DOLocalMoveY(initialY + -slideDistance, 0f).SetTarget(target).SetDelay(delay);
+            target.transform.DOLocalMoveY(initialY - slideDistance, 0f).SetTarget(target).SetDelay(delay);
 
             var tween = target.transform.DOLocalMoveY(initialY, duration)
                     .SetTarget(target)
@@ -365,7 +364,7 @@ namespace NORDETRO.Utils
             
             var initialY = target.transform.localPosition.y;
 
-            var tween = target.transform.DOLocalMoveY(initialY + -slideDistance, duration)
+            var tween = target.transform.DOLocalMoveY(initialY - slideDistance, duration)
                     .SetTarget(target)
                     .SetEase(Ease.InBack)
                     .SetDelay(delay)

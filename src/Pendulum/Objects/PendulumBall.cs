@@ -46,10 +46,10 @@ namespace Pendulum.Objects
 			
 			foreach (MeshRenderer item in fragmentRenderers)
 			{
-				item.GetComponent<MeshRenderer>().shadowCastingMode	= UnityEngine.Rendering.ShadowCastingMode.Off;
-				item.GetComponent<MeshRenderer>().receiveShadows		= false;
-				item.GetComponent<MeshRenderer>().lightProbeUsage		= UnityEngine.Rendering.LightProbeUsage.Off;
-				item.GetComponent<MeshRenderer>().reflectionProbeUsage = UnityEngine.Rendering.ReflectionProbeUsage.Off;
+				item.shadowCastingMode	= UnityEngine.Rendering.ShadowCastingMode.Off;
+				item.receiveShadows		= false;
+				item.lightProbeUsage		= UnityEngine.Rendering.LightProbeUsage.Off;
+				item.reflectionProbeUsage = UnityEngine.Rendering.ReflectionProbeUsage.Off;
 				// Fragments use the ball's physics material so the pieces bounce like the ball
 				// did.
 				item.GetComponent<PolygonCollider2D>().sharedMaterial		= GetComponent<PolygonCollider2D>().sharedMaterial;

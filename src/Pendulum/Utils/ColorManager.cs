@@ -118,8 +118,8 @@ namespace Pendulum.Utils
 			// from the current midway colour.
 			DOTween.Kill("ColorChange", false);
 			
-			DOTween.To(() => (Color) GetBackgroundColor(), (setColor) => SetBackgroundColor(setColor), newBackgroundColor, duration ).SetTarget("ColorChange");
-			DOTween.To(() => (Color) GetPrimaryColor(), (setColor) => SetPrimaryColor(setColor), newPrimaryColor, duration ).SetTarget("ColorChange");
+			DOTween.To(() => GetBackgroundColor(), (setColor) => SetBackgroundColor(setColor), newBackgroundColor, duration ).SetTarget("ColorChange");
+			DOTween.To(() => GetPrimaryColor(), (setColor) => SetPrimaryColor(setColor), newPrimaryColor, duration ).SetTarget("ColorChange");
 		}
 
 		public void ChangeColors(int colorPaletteIndex, float duration = 0.5f)
@@ -152,8 +152,7 @@ namespace Pendulum.Utils
 
 		string ColorToHex(Color32 color)
 		{
-			string hex = color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
-			return hex;
+			return color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
 		}
 
 		Color HexToColor(string hex, float alpha = 1.0f)
